@@ -1,3 +1,11 @@
+/// <summary>
+/// Events that are part of every level, beside the game's own GameEvent.
+/// </summary>
+public enum GameEventBasic
+{
+	LevelStart,
+}
+
 public enum GameEvent
 {
 	CubeRotateBegin,

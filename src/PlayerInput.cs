@@ -1,5 +1,4 @@
 using Aya.Events;
-using Blasin.Runtime;
 using UnityEngine;
 
 public class PlayerInput : MonoListener
