@@ -97,12 +97,13 @@ public class Scene
 			for (int y = -1; y <= 1; y++)
 				for (int z = -1; z <= 1; z++)
 				{
+					int index = (x + 1) * 9 + (y + 1) * 3 + z + 1;
 					var piece = Make($"Cube{x + 1}{y + 1}{z + 1}", mainCube.transform, mainCube.transform.position + new Vector3(x, y, z));
 					piece.AddComponent<Cube>();
 					Box(piece, Vector3.one * 0.9f, CubeLayer);
 					for (int side = 0; side < 6; side++)
 						if (Vector3.Dot(sides[side], new Vector3(x, y, z)) > 0.5f)
-							Sticker(piece.transform, sides[side], side % 2 == 0 ? CubeFaceType.Defence : CubeFaceType.Attack, (x + y + z + 3) % 3 + 1);
+							Sticker(piece.transform, sides[side], side % 2 == 0 ? CubeFaceType.Defence : CubeFaceType.Attack, (index * index + side) % 6 + 1);
 				}
 
 		// Each layer turns about its local X; the top and front faces it carries are its -up and -forward faces.
@@ -205,9 +206,9 @@ public class Scene
 		prefabs.SetActive(false);
 		enemyNode.enemyPrefabs = new[]
 		{
-			Enemy(prefabs.transform, "Slime", 30, new Vector2Int(3, 6), 1.5f),
-			Enemy(prefabs.transform, "Bat", 25, new Vector2Int(4, 8), 0.5f),
-			Enemy(prefabs.transform, "Golem", 50, new Vector2Int(5, 10), 1f),
+			Enemy(prefabs.transform, "Slime", 40, new Vector2Int(5, 9), 1.5f),
+			Enemy(prefabs.transform, "Bat", 30, new Vector2Int(7, 12), 0.5f),
+			Enemy(prefabs.transform, "Golem", 60, new Vector2Int(9, 15), 1f),
 		};
 	}
 
