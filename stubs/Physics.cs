@@ -20,10 +20,7 @@ namespace UnityEngine
 		internal Vector3[] Axes => new[] { transform.right, transform.up, transform.forward };
 	}
 
-	public class Collision
-	{
-		public GameObject gameObject;
-	}
+	public class Collision { }
 
 	[Flags]
 	public enum RigidbodyConstraints
@@ -107,8 +104,8 @@ namespace UnityEngine
 				angularVelocity *= friction;
 				if (!touching)
 				{
-					PlayerLoop.Broadcast(gameObject, "OnCollisionEnter", new Collision { gameObject = ground.gameObject });
-					PlayerLoop.Broadcast(ground.gameObject, "OnCollisionEnter", new Collision { gameObject = gameObject });
+					PlayerLoop.Broadcast(gameObject, "OnCollisionEnter", new Collision());
+					PlayerLoop.Broadcast(ground.gameObject, "OnCollisionEnter", new Collision());
 				}
 				sleeping = velocity.magnitude < 0.05f && angularVelocity.magnitude < 0.05f;
 			}
