@@ -82,7 +82,7 @@ public class Scene
 		diceObject.AddComponent<Rigidbody>();
 		diceObject.AddComponent<BoxCollider>().size = Vector3.one * 3;
 		dice = diceObject.AddComponent<Dice>();
-		dice.rollForce = 400;
+		dice.rollForce = 8;
 		dice.rollTorque = 15;
 		dice.rollSpinTorque = 10;
 		dice.hidePos = Make("DiceHideSpot", null, new Vector3(0, 1.5f, -12)).transform;

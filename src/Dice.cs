@@ -120,10 +120,10 @@ public class Dice : MonoBehaviour
 
         rigidbody.UnFreeze(orgConstraints);
         rigidbody.AddTorque(Vector3.left * rollTorque, ForceMode.Impulse);
-        rigidbody.AddForce(Vector3.up * rigidbody.mass * rollForce);
+        rigidbody.AddForce(Vector3.up * rigidbody.mass * rollForce, ForceMode.Impulse);
         rigidbody.AddTorque(Vector3.up * rollSpinTorque, ForceMode.Impulse);
 
-        // The half-second delay keeps the low starting velocity from ending the roll before it
+        // The half-second delay keeps the still, sleeping body from ending the roll before it
         // gets going.
         this.After(0.5f, () => rolling = true);
     }

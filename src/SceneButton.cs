@@ -16,6 +16,7 @@ public class SceneButton : MonoBehaviour
 	void OnMouseUpAsButton()
 	{
 		unityEvent.Invoke();
+		clickTween.SkipToEnd();
 		// Ping-pong with a loop count of 1 shrinks to 70% and comes back once per click.
 		LeanTweenExt.setTweenId(
 			LeanTween.scale(gameObject, 0.7f * transform.localScale, 1f)

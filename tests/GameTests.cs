@@ -144,9 +144,10 @@ public class GameTests
 		Start();
 		var spot = scene.dice.transform.position;
 		scene.Click(300, 60);
+		scene.Run(0.04f);
 		scene.Click(300, 60);
 		scene.Run(0.2f);
-		Assert.True(scene.dice.transform.position.y > spot.y + 0.1f);
+		Assert.True(scene.dice.transform.position.y > spot.y + 1);
 		scene.Run(3);
 		Assert.Equal(2, ActionNode.CurrentActions);
 		Assert.Equal(0, (scene.dice.transform.position - spot).magnitude, 3);
@@ -154,6 +155,7 @@ public class GameTests
 			Assert.Equal(1, Math.Max(Math.Abs(axis.x), Math.Max(Math.Abs(axis.y), Math.Abs(axis.z))), 3);
 		Assert.Contains("sound Knock", output.ToString());
 		Assert.Equal(Shown(Faces(Vector3.up)), Find<DiceResultNode>().mainLabel.text);
+		Assert.Equal(Vector3.one, scene.rollButton.transform.localScale);
 	}
 
 	[Fact]
