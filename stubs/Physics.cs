@@ -31,7 +31,7 @@ namespace UnityEngine
 		FreezeAll = 126,
 	}
 
-	public enum ForceMode { Force, Impulse }
+	public enum ForceMode { Impulse }
 
 	public class Rigidbody : Component
 	{
@@ -42,19 +42,18 @@ namespace UnityEngine
 
 		public bool IsSleeping() => sleeping;
 
-		/// <summary>A force acts for one fixed step; an impulse at once.</summary>
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			sleeping = false;
-			velocity += force / mass * (mode == ForceMode.Force ? 0.02f : 1f);
+			velocity += force / mass;
 		}
 
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			var box = GetComponent<BoxCollider>();
 			float side = box == null ? 1 : box.Half.x * 2;
 			sleeping = false;
-			angularVelocity += torque / (mass * side * side / 6) * (mode == ForceMode.Force ? 0.02f : 1f);
+			angularVelocity += torque / (mass * side * side / 6);
 		}
 
 		internal void Step(float dt)
