@@ -27,7 +27,7 @@ public class GameLoop : MonoListener
 		bgmAudio.Play();
 		enemyNode.SpawnNewEnemy();
 		// The delay lets the first enemy spawn before the turn begins.
-		this.After(0.5f, () => { GameUtil.Dispatch(this, GameEvent.TurnBegin); });
+		this.After(0.5f, () => { this.Dispatch(GameEvent.TurnBegin); });
 	}
 
 	[Listen(GameEvent.TurnBegin)]
@@ -50,7 +50,7 @@ public class GameLoop : MonoListener
 		this.After(0.5f, () =>
 		{
 			CameraManager.instance.tiltCam.SetActive(true);
-			GameUtil.Dispatch(this, GameEvent.BattleAnimationBegin);
+			this.Dispatch(GameEvent.BattleAnimationBegin);
 		});
 	}
 
@@ -59,14 +59,14 @@ public class GameLoop : MonoListener
 	{
 		this.After(0.45f, () =>
 		{
-			GameUtil.Dispatch(this, GameEvent.BattleAnimationEnd);
+			this.Dispatch(GameEvent.BattleAnimationEnd);
 		});
 	}
 
 	[Listen(GameEvent.BattleAnimationEnd)]
 	public void OnBattleAnimationEnd()
 	{
-		GameUtil.Dispatch(this, GameEvent.HealthUpdateEnd);
+		this.Dispatch(GameEvent.HealthUpdateEnd);
 	}
 
 	[Listen(GameEvent.HealthUpdateEnd)]
@@ -127,7 +127,7 @@ public class GameLoop : MonoListener
 
 		this.After(0.5f, () =>
 		{
-			GameUtil.Dispatch(this, GameEvent.BattleEnd);
+			this.Dispatch(GameEvent.BattleEnd);
 		});
 
 	}
@@ -141,15 +141,15 @@ public class GameLoop : MonoListener
 		// Player death is checked first, so if both reach zero only PlayerDie fires.
 		if (player.health <= 0)
 		{
-			GameUtil.Dispatch(this, GameEvent.PlayerDie);
+			this.Dispatch(GameEvent.PlayerDie);
 		}
 		else if (enemy.health <= 0)
 		{
-			GameUtil.Dispatch(this, GameEvent.EnemyDie);
+			this.Dispatch(GameEvent.EnemyDie);
 		}
 		else
 		{
-			GameUtil.Dispatch(this, GameEvent.TurnBegin);
+			this.Dispatch(GameEvent.TurnBegin);
 		}
 
 		////End of the battle
@@ -175,7 +175,7 @@ public class GameLoop : MonoListener
 
 		this.After(2f, () =>
 		{
-			GameUtil.Dispatch(this, GameEvent.TurnBegin);
+			this.Dispatch(GameEvent.TurnBegin);
 		});
 		
 	}

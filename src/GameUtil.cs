@@ -8,7 +8,7 @@ using Aya.Events;
 public static class GameUtil
 {
 	/// <summary>
-	/// Serves both GameUtil.Dispatch(this, e) and this.Dispatch(e, args); the sender is not passed on.
+	/// Sends eventType with args to every listener; the sender is not passed on.
 	/// </summary>
 	public static void Dispatch(this object sender, object eventType, params object[] args)
 	{

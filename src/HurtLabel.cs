@@ -35,20 +35,18 @@ public class HurtLabel : MonoBehaviour
 
 		transform.localPosition = orgPos;
 
-		LeanTweenExt.setTweenId(
-			LeanTween.moveLocalY(transform.gameObject, orgPos.y + 0.5f, 1f)
-					 .setEaseOutSine()
-					 .setTime(timeStay),
-			ref posTween);
+		LeanTween.moveLocalY(transform.gameObject, orgPos.y + 0.5f, 1f)
+				 .setEaseOutSine()
+				 .setTime(timeStay)
+				 .setTweenId(ref posTween);
 
 		float timeFade = 0.1f;
 		mainLabel.alpha = 1f;
 		// The fade begins 0.3 s in, so it ends as the 0.4 s rise ends.
-		LeanTweenExt.setTweenId(
-			LeanTweenExtTMPro.TweenAlpha(mainLabel, 0f)
-							 .setDelay(timeStay - timeFade)
-							 .setTime(timeFade),
-			ref alphaTween);
+		mainLabel.TweenAlpha(0f)
+				 .setDelay(timeStay - timeFade)
+				 .setTime(timeFade)
+				 .setTweenId(ref alphaTween);
 
 	}
 

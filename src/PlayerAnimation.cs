@@ -34,9 +34,7 @@ public class PlayerAnimation : MonoListener
 		stretchTween.Reset();
 
 		// Pings forever between normal and 0.9 height, 0.2 s each way.
-		LeanTweenExt.setTweenId(
-			stretchTween.TweenByY(0.9f).setTime(0.2f).setEaseInOutSine(),
-			ref idleTween).setLoopPingPong(-1);
+		stretchTween.TweenByY(0.9f).setTime(0.2f).setEaseInOutSine().setTweenId(ref idleTween).setLoopPingPong(-1);
 	}
 
 
@@ -49,12 +47,11 @@ public class PlayerAnimation : MonoListener
 		// drift upward.
 		mainSprite.transform.localPosition = mainSpritePos;
 
-		LeanTweenExt.setTweenId(
-			LeanTween.moveLocalY(mainSprite.transform.gameObject, 0.3f, 1f)
-					.setTime(0.1f)
-					.setEaseOutSine(),
-					ref posTween)
-					.setLoopPingPong(-1);
+		LeanTween.moveLocalY(mainSprite.transform.gameObject, 0.3f, 1f)
+				.setTime(0.1f)
+				.setEaseOutSine()
+				.setTweenId(ref posTween)
+				.setLoopPingPong(-1);
 	}
 
 

@@ -18,10 +18,9 @@ public class SceneButton : MonoBehaviour
 		unityEvent.Invoke();
 		clickTween.SkipToEnd();
 		// Ping-pong with a loop count of 1 shrinks to 70% and comes back once per click.
-		LeanTweenExt.setTweenId(
-			LeanTween.scale(gameObject, 0.7f * transform.localScale, 1f)
-					 .setTime(0.06f)
-					 .setLoopPingPong(1),
-			ref clickTween);
+		LeanTween.scale(gameObject, 0.7f * transform.localScale, 1f)
+				 .setTime(0.06f)
+				 .setLoopPingPong(1)
+				 .setTweenId(ref clickTween);
 	}
 }

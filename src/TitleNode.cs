@@ -34,7 +34,7 @@ public class TitleNode : MonoBehaviour
 			.setEaseInBack();
 
 		// Dispatched 0.7 s later, just after the 0.5 s exit tween ends.
-		this.After(0.7f, () => { GameUtil.Dispatch(this, GameEventBasic.LevelStart); });
+		this.After(0.7f, () => { this.Dispatch(GameEventBasic.LevelStart); });
 	}
 
 }
