@@ -22,7 +22,7 @@ public class AdaptOrthoSize : MonoBehaviour
     {
         CinemachineVirtualCamera cm = GetComponent<CinemachineVirtualCamera>();
 
-        float screenRatio = (float)screenWidth / (float)screenHeight;
+        float screenRatio = screenWidth / screenHeight;
 
         float camSize = cm.m_Lens.OrthographicSize;
 
@@ -41,7 +41,7 @@ public class AdaptOrthoSize : MonoBehaviour
     {
         // The inverse of the width formula: width 17.8 at 16:9 gives size 5. A zero screen height
         // would divide by zero.
-        float orthoSize = (orthoWidth / 2) / ((float)screenWidth / (float)screenHeight);
+        float orthoSize = (orthoWidth / 2) / (screenWidth / screenHeight);
         print($"orthographicSize {orthoSize}");
 
         CinemachineVirtualCamera cm = GetComponent<CinemachineVirtualCamera>();

@@ -78,8 +78,7 @@ public class CubeFace : MonoBehaviour
         float distance = 0.0f;
         if (clickPlane.Raycast(ray, out distance))
         {
-            Vector3 hitPoint = ray.GetPoint(distance);
-            return hitPoint;
+            return ray.GetPoint(distance);
         }
         // A ray parallel to the plane misses and gives zero, which can make the drag length wrong.
         return Vector3.zero;

@@ -18,7 +18,7 @@ public class HealthNode : MonoBehaviour
 	/// </summary>
 	public void UpdateLabel()
 	{
-		shieldLabel.text = $"X{health.ToString()}";
+		shieldLabel.text = $"X{health}";
 	}
 
 	public void Hurt(float value)

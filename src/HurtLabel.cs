@@ -27,7 +27,7 @@ public class HurtLabel : MonoBehaviour
 	/// </summary>
 	public void ShowNumber(float number)
 	{
-		mainLabel.text = $"-{number.ToString()}";
+		mainLabel.text = $"-{number}";
 
 		SetVisible(true);
 
