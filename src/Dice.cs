@@ -52,8 +52,8 @@ public class Dice : MonoBehaviour
         // Snapping forward and up to the nearest starting axes turns any resting tilt into a clean
         // face-up pose.
         var direction = GetSnapDirection(transform.forward);
-        var buttomDir = GetSnapDirection(transform.up);
-        var angle = Quaternion.LookRotation(direction, buttomDir);
+        var upDirection = GetSnapDirection(transform.up);
+        var angle = Quaternion.LookRotation(direction, upDirection);
 
         transform.TweenAngle(angle.eulerAngles, 1f).setTime(0.3f).setOnComplete(ResetRollEnd).setEaseInOutSine();
     }
